@@ -188,7 +188,7 @@ namespace Talrovio.GH
                     anim.speed = 0;
                     backing = 0.1f;
                     blockAnim.Play("blood");
-                    collision.GetComponent<Arrow>().Die();
+                    collision.GetComponent<Arrow>().Die(false);
 
                     // Placed just below the player and at z 1 so the blood mark sorts behind the
                     // sprites.
