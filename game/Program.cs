@@ -130,7 +130,7 @@ namespace Talrovio.GH
             parts.Add("arrows: " + string.Join(", ", arrows));
             float shake = gc.shake.VirtualCamera.GetCinemachineComponent<Cinemachine.CinemachineBasicMultiChannelPerlin>().m_AmplitudeGain;
             parts.Add("menu " + Clip(gc.mainUI.anim) + (gc.button.button.interactable ? "" : ", Extre locked") + (gc.isExtreMode ? ", extreme" : "")
-                + ", selected " + EventSystem.current.currentSelectedGameObject?.name + (shake > 0 ? ", camera shaking" : ""));
+                + ", selected " + (EventSystem.current.currentSelectedGameObject?.name ?? "none") + (shake > 0 ? ", camera shaking" : ""));
             parts.Add("shown: " + string.Join(" ", Shown.Where(n => GameObject.Find(n) != null)));
             parts.Add("sounds: " + string.Join(" ", Engine.played));
             Engine.played.Clear();

@@ -41,15 +41,15 @@ namespace Talrovio.GH
             for (int i = 0; i < arrowCount; i++)
             {
                 bool isMinus = true;
-                // At hp 160 or more, only one arrow in three lowers hp. The >= 200 branch is never
-                // reached because 160 is tested first.
-                if (GameController.Instance.heart.hp >= 160)
-                {
-                    isMinus = 0 == Random.Range(0, 3);
-                }
-                else if (GameController.Instance.heart.hp >= 200)
+                // At hp 200 or more no arrow lowers hp; at hp 160 or more, only one arrow in three
+                // does.
+                if (GameController.Instance.heart.hp >= 200)
                 {
                     isMinus = false;
+                }
+                else if (GameController.Instance.heart.hp >= 160)
+                {
+                    isMinus = 0 == Random.Range(0, 3);
                 }
                 ShootArrow(isMinus);
             }

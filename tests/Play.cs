@@ -44,11 +44,11 @@ namespace Talrovio.GH.Tests
         }
 
         /// <summary>
-        /// The sounds played since the last call.
+        /// The sounds played since the last call, heartbeats only when asked for.
         /// </summary>
-        public static List<string> Sounds()
+        public static List<string> Sounds(bool beats = false)
         {
-            var sounds = Engine.played.ToList();
+            var sounds = Engine.played.Where(s => beats || !s.StartsWith("heartAudio")).ToList();
             Engine.played.Clear();
             return sounds;
         }
@@ -59,10 +59,29 @@ namespace Talrovio.GH.Tests
         }
 
         /// <summary>
-        /// A new scene with a game started from the menu and its fall-down over.
+        /// The arrows in flight, nearest the heart first.
+        /// </summary>
+        public static Arrow[] Arrows()
+        {
+            return GameController.FindObjectsOfType<Arrow>().Where(a => a.GetComponent<BoxCollider2D>().enabled)
+                .OrderBy(a => a.transform.position.magnitude).ToArray();
+        }
+
+        /// <summary>
+        /// Puts the player on the arrow's way to the heart, gap nearer the heart than the arrow.
+        /// </summary>
+        public static void PlaceAhead(Arrow arrow, float gap)
+        {
+            Vector3 p = arrow.transform.position;
+            Gc.player.transform.position = p.normalized * (p.magnitude - gap);
+        }
+
+        /// <summary>
+        /// A new scene, seeded, with a game started from the menu and its fall-down over.
         /// </summary>
         public static void StartGame()
         {
+            UnityEngine.Random.InitState(1);
             Scene.Load();
             Click("StartGame");
             Frames(1.1f);
