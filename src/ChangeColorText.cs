@@ -66,10 +66,10 @@ public class ChangeColorText : Text
             {
                 if (isAnim)
                 {
-                    // StopCoroutine is given a new enumerator here, not the running one, so an
-                    // earlier pulse can keep running alongside the new one.
-                    StopCoroutine(ChangeSize());
-                    StartCoroutine(ChangeSize());
+                    // The pulse is started and stopped by name, so an earlier pulse ends before
+                    // the new one starts.
+                    StopCoroutine("ChangeSize");
+                    StartCoroutine("ChangeSize");
                 }
             }
         }

@@ -24,6 +24,8 @@ namespace Talrovio.GH
         {
             // The return button is selected so keyboard and pad input land on it.
             EventSystem.current.SetSelectedGameObject(returnBtn.gameObject);
+            // A circle change still running is stopped first, so two never pull against each other.
+            GameController.Instance.StopAllCoroutines();
             GameController.Instance.StartCoroutine(GameController.Instance.JustShow(true));
             // The heart is drawn only inside the circle mask while the mask shrinks to zero.
             GameController.Instance.heart.GetComponent<SpriteRenderer>().maskInteraction = SpriteMaskInteraction.VisibleInsideMask;
@@ -32,6 +34,7 @@ namespace Talrovio.GH
 
         public void Return()
         {
+            GameController.Instance.StopAllCoroutines();
             GameController.Instance.StartCoroutine(GameController.Instance.JustShow(false));
             GameController.Instance.heart.GetComponent<SpriteRenderer>().maskInteraction = SpriteMaskInteraction.None;
             mainUIAnim.Play("move_in");

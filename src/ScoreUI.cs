@@ -35,6 +35,7 @@ namespace Talrovio.GH
             hpText.text = GameController.Instance.heart.hp.ToString();
             blockCountText.text = 0.ToString();
             deadImage.color = new Color(1, 1, 1, 0);
+            returnBtn.SetActive(false);
             // Stopping keeps the elapsed time; the stopwatch is not reset here.
             A.Stop();
 

@@ -62,6 +62,11 @@ namespace Talrovio.GH.Tests
             Assert.Equal(0.6f, Gc.circleMask.localScale.x);
             Assert.Equal(SpriteMaskInteraction.None, Gc.heart.GetComponent<SpriteRenderer>().maskInteraction);
             Assert.Equal("move_in", Clip(Gc.mainUI.anim));
+            Click("Credits");
+            Frames(0.3f);
+            Submit();
+            Frames(1);
+            Assert.Equal(0.6f, Gc.circleMask.localScale.x);
         }
 
         [Fact]

@@ -171,6 +171,7 @@ namespace Talrovio.GH.Tests
             Submit();
             Frames(1.1f);
             Assert.True(Gc.isStart && !Gc.player.dead && Gc.uiTexts.gameObject.activeSelf);
+            Assert.False(Gc.uiTexts.returnBtn.activeSelf);
         }
 
         [Fact]
