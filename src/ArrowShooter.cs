@@ -36,7 +36,7 @@ namespace Talrovio.GH
             }
             // Only the seconds part of the elapsed time is used, so the count cycles from 3 to 6
             // each minute. For example, 47 s gives 3 + 3 = 6.
-            arrowCount = 3 + GameController.Instance.uiTexts.A.Elapsed.Seconds/ 15;
+            arrowCount = 3 + GameController.Instance.uiTexts.stopwatch.Elapsed.Seconds/ 15;
 
             for (int i = 0; i < arrowCount; i++)
             {

@@ -134,7 +134,7 @@ namespace Talrovio.GH
             isStart = true;
             heart.anim.speed = 1f;
             // The elapsed timer restarts with the game, which resets the arrow-count ramp.
-            uiTexts.A.Restart();
+            uiTexts.stopwatch.Restart();
         }
 
         private void Init()

@@ -15,7 +15,7 @@ namespace Talrovio.GH
         public Animator anim;
         public GameObject spaceFlash;
 
-        public Stopwatch A = new Stopwatch();
+        public Stopwatch stopwatch = new Stopwatch();
 
         private void Start()
         {
@@ -27,7 +27,7 @@ namespace Talrovio.GH
             // Dropping the first three characters removes the hours field and its separator, e.g.
             // 00:01:23.4560000 becomes 01:23.4560000.
             if (GameController.Instance.isStart)
-                timerText.text = A.Elapsed.ToString().Substring(3);
+                timerText.text = stopwatch.Elapsed.ToString().Substring(3);
         }
 
         public void ResetData()
@@ -37,7 +37,7 @@ namespace Talrovio.GH
             deadImage.color = new Color(1, 1, 1, 0);
             returnBtn.SetActive(false);
             // Stopping keeps the elapsed time; the stopwatch is not reset here.
-            A.Stop();
+            stopwatch.Stop();
 
             gameObject.SetActive(false);
         }

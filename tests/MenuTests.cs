@@ -14,7 +14,7 @@ namespace Talrovio.GH.Tests
             Click("StartGame");
             Assert.Contains("start_btn", Sounds());
             Assert.Equal("move_out", Clip(Gc.mainUI.anim));
-            Assert.True(Gc.isStart && Gc.player.dead && Gc.uiTexts.A.IsRunning);
+            Assert.True(Gc.isStart && Gc.player.dead && Gc.uiTexts.stopwatch.IsRunning);
             Assert.Equal("player_falldown", Clip(Gc.player.anim));
             Assert.True(Gc.shooter.gameObject.activeSelf && Gc.uiTexts.gameObject.activeSelf);
             Frames(0.6f);
