@@ -82,9 +82,9 @@ namespace Talrovio.GH
             // = 1.
             if (isBlocked)
             {
-                Vector3 zero = new Vector3(transform.position.x, transform.position.y - 0.01f, 1);
+                Vector3 brokenPosition = new Vector3(transform.position.x, transform.position.y - 0.01f, 1);
                 var go = GameController.Instance.arrowPool.Pop();
-                go.transform.position = zero;
+                go.transform.position = brokenPosition;
                 go.InitImage(GameController.Instance.RandomArrow(isMinus));
             }
         }

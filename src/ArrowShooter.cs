@@ -4,13 +4,13 @@ namespace Talrovio.GH
 {
     public class ArrowShooter : MonoBehaviour
     {
-        float minX = 1.5f;
+        /// <summary>
+        /// Arrows leave a circle of radius spawnRadius around the origin.
+        /// </summary>
+        float spawnRadius = 1.5f;
         int arrowCount = 2;
         float arrowInterval = 3;
         float arrowTimer;
-        /// <summary>
-        /// Arrows leave a circle of radius minX around the origin.
-        /// </summary>
         int heartHpOverflow = 180;
         public Sprite sprite01;
         public Sprite sprite02;
@@ -74,9 +74,9 @@ namespace Talrovio.GH
                 arrow.anim.Play("add_arrow_idle");
             }
 
-            // A random angle puts the spawn point on a circle of radius minX.
+            // A random angle puts the spawn point on a circle of radius spawnRadius.
             float dir = Random.Range(0, Mathf.PI * 2);
-            arrow.Init(new Vector3(Mathf.Sin(dir) * minX, Mathf.Cos(dir) * minX, 0));
+            arrow.Init(new Vector3(Mathf.Sin(dir) * spawnRadius, Mathf.Cos(dir) * spawnRadius, 0));
             // dead is cleared before Fly starts, otherwise the loop would exit at once.
             arrow.dead = false;
             arrow.StartCoroutine(arrow.Fly(GameController.Instance.heart.transform));

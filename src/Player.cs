@@ -41,7 +41,7 @@ namespace Talrovio.GH
         {
             // The distance check runs before input so the danger state reflects where the player
             // stood at the end of the last frame.
-            if (!dead) PallBearer();
+            if (!dead) CheckDanger();
 
             if (!dead)
             {
@@ -193,9 +193,9 @@ namespace Talrovio.GH
                     // Placed just below the player and at z 1 so the blood mark sorts behind the
                     // sprites.
                     Vector3 v = new Vector3(transform.position.x, transform.position.y - 0.01f, 1);
-                    RandomBrokenArrow random = GameController.Instance.arrowPool.Pop();
-                    random.transform.position = v;
-                    random.InitImage(GameController.Instance.RandomBlood());
+                    RandomBrokenArrow blood = GameController.Instance.arrowPool.Pop();
+                    blood.transform.position = v;
+                    blood.InitImage(GameController.Instance.RandomBlood());
                 }
             }
         }
@@ -377,7 +377,7 @@ namespace Talrovio.GH
             fakeShadow.gameObject.SetActive(false);
         }
 
-        private void PallBearer()
+        private void CheckDanger()
         {
             //心脏走远了，血薄了,可以走近心脏
             float distance = Vector2.Distance(transform.position, GameController.Instance.heart.transform.position);
