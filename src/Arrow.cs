@@ -38,7 +38,6 @@ namespace Talrovio.GH
         public IEnumerator Fly(Transform target)
         {
             transform.right = target.position - transform.position;
-            Vector2 direction = target.position - transform.position;
             while (!dead)
             {
                 transform.position = Vector2.MoveTowards(transform.position, target.position, speed * Time.deltaTime);

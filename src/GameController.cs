@@ -36,8 +36,6 @@ namespace Talrovio.GH
             // Other scripts reach this object through Instance, so it is set first in Awake.
             Instance = this;
 
-            var border = GameObject.Find("BorderPoint");
-
             shake = Camera.main.GetComponent<CameraShake>();
 
             // Both pools build objects on demand from their prefabs.
@@ -244,8 +242,7 @@ namespace Talrovio.GH
             StopAllCoroutines();
             // Adding the negative of the current x scale drives the circle to zero.
             StartCoroutine(NewChangeCircle(-circleMask.localScale.x, true, false));
-            Arrow[] arrows = FindObjectsOfType<Arrow>();
-            foreach (var item in arrows)
+            foreach (var item in FindObjectsOfType<Arrow>())
             {
                 item.DieCompeletely();
             }

@@ -56,12 +56,12 @@ namespace Talrovio.GH
                 // arrow raises it.
                 if (collision.name.Contains("Minus"))
                 {
-                    GameController.Instance.soundManager.heart_attacked_01.Play(); ;
+                    GameController.Instance.soundManager.heart_attacked_01.Play();
                     TouchArrow(-hurtValue, heartChangeValue, GameController.Instance.circleSmallValue);
                 }
                 else
                 {
-                    GameController.Instance.soundManager.heart_attacked_02.Play(); ;
+                    GameController.Instance.soundManager.heart_attacked_02.Play();
                     TouchArrow(hurtValue, -heartChangeValue, GameController.Instance.circleSmallValue);
                 }
                 GameController.Instance.uiTexts.xText.gameObject.SetActive(false);
@@ -82,13 +82,10 @@ namespace Talrovio.GH
         void UseSkill()
         {
             GameController.Instance.soundManager.use_power.Play();
-            {
-                // The circle goes back to 0.6 scale; the normalHpValue argument is ignored when
-                // isAdd is false.
-                GameController.Instance.StartCoroutine(GameController.Instance.NewChangeCircle(normalHpValue, false, false));
-            }
-            Arrow[] allGO = FindObjectsOfType<Arrow>();
-            foreach (var item in allGO)
+            // The circle goes back to 0.6 scale; the normalHpValue argument is ignored when
+            // isAdd is false.
+            GameController.Instance.StartCoroutine(GameController.Instance.NewChangeCircle(normalHpValue, false, false));
+            foreach (var item in FindObjectsOfType<Arrow>())
             {
                 // Only active arrows are destroyed and leave a broken copy.
                 if (item.gameObject.activeSelf)
@@ -126,8 +123,9 @@ namespace Talrovio.GH
             }
             else
             {
-                // The beat speed scales with hp relative to 75. For example, hp 150 beats at 2x.
-                anim.speed = hp / 75f;
+                // The beat speed scales with hp relative to normalHpValue (75). For example, hp 150
+                // beats at 2x.
+                anim.speed = hp / (float)normalHpValue;
             }
         }
 
