@@ -98,10 +98,10 @@ namespace Talrovio.GH
         /// </summary>
         public IEnumerator NewChangeCircle(float value, bool isAdd, bool gameRestart)
         {
-            Vector3 originValue = isAdd ? new Vector3(circleMask.localScale.x + value, circleMask.localScale.y + value, 1) : new Vector3(0.6f, 0.6f, 1);
-            while (circleMask.localScale != originValue)
+            Vector3 targetScale = isAdd ? new Vector3(circleMask.localScale.x + value, circleMask.localScale.y + value, 1) : new Vector3(0.6f, 0.6f, 1);
+            while (circleMask.localScale != targetScale)
             {
-                circleMask.localScale = Vector3.MoveTowards(circleMask.localScale, originValue, Time.deltaTime);
+                circleMask.localScale = Vector3.MoveTowards(circleMask.localScale, targetScale, Time.deltaTime);
                 yield return null;
             }
             if (!isAdd && !gameRestart)
